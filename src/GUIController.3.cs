@@ -641,7 +641,7 @@ public partial class GUIController : MonoBehaviour
 		timeDM.GetComponent<TweenScale>().PlayForward();
 		timeDM.GetComponent<TweenScale>().transform.localScale = new Vector3(0, 0, 0);
 		
-		foreach(Transform day in dayDM){
+		foreach(UILabel dayLabel in dayDM){ Transform day = dayLabel.transform;
 			day.parent.GetComponent<TweenScale>().ResetToBeginning();
 			day.parent.GetComponent<TweenScale>().PlayForward();
 			day.parent.GetComponent<TweenScale>().transform.localScale = new Vector3(0, 0, 0);

@@ -428,7 +428,7 @@ public partial class GUIController : MonoBehaviour {
 		
 			// Only Coin and Bill switch the currency icon; any other price type leaves both icons
 			// as they were.
-			if(priceType == ShopCharacter.PriceType.Coin){
+			if(priceType == ShopCharacter.PriceType.Coins){
 				impulseCoinPrice.gameObject.SetActive(true);
 				impulseBillPrice.gameObject.SetActive(false);
 			}else if(priceType == ShopCharacter.PriceType.Bill){
@@ -441,7 +441,7 @@ public partial class GUIController : MonoBehaviour {
 			shieldPrice.transform.parent.GetComponent<UIButton>().isEnabled = true;
 			shieldPrice.text = string.Empty + amount;
 		
-			if(priceType == ShopCharacter.PriceType.Coin){
+			if(priceType == ShopCharacter.PriceType.Coins){
 				shieldCoinPrice.gameObject.SetActive(true);
 				shieldBillPrice.gameObject.SetActive(false);
 			}else if(priceType == ShopCharacter.PriceType.Bill){
@@ -454,7 +454,7 @@ public partial class GUIController : MonoBehaviour {
 			fullMultiplyPrice.transform.parent.GetComponent<UIButton>().isEnabled = true;
 			fullMultiplyPrice.text = string.Empty + amount;
 		
-			if(priceType == ShopCharacter.PriceType.Coin){
+			if(priceType == ShopCharacter.PriceType.Coins){
 				fullMultiplyCoinPrice.gameObject.SetActive(true);
 				fullMultiplyBillPrice.gameObject.SetActive(false);
 			}else if(priceType == ShopCharacter.PriceType.Bill){
@@ -479,7 +479,7 @@ public partial class GUIController : MonoBehaviour {
 			boxPrice.transform.parent.GetComponent<UIButton>().isEnabled = true;
 			boxPrice.text = string.Empty + amount;
 		
-			if(priceType == ShopCharacter.PriceType.Coin){
+			if(priceType == ShopCharacter.PriceType.Coins){
 				boxCoinPrice.gameObject.SetActive(true);
 				boxBillPrice.gameObject.SetActive(false);
 			}else if(priceType == ShopCharacter.PriceType.Bill){

@@ -664,7 +664,7 @@ public class GameController : MonoBehaviour {
                 GameAttribute.gameAttribute.saveMeCount++;
             }
 
-            Missions.Instance.OnPlayerUsesSaveMe();
+            Missions.instance.OnPlayerUsesSaveMe();
             SoundManager.Instance.Play("BuyClick");
         }
 
