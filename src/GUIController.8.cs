@@ -403,10 +403,10 @@ public partial class GUIController : MonoBehaviour {
 
 	public void SetBannerPrices()
 	{
-		// Store prices are requested only on iPhone and tvOS. On other platforms, or while the
-		// store is not loaded or offline, the generic buy text is shown, and on iOS a store load
-		// is also started.
-		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.tvOS)
+		// Store prices are requested on iPhone and Android. On other platforms, or while the
+		// store is not loaded or offline, the generic buy text is shown, and a store load is also
+		// started.
+		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{
 			if(AlleTro.Bridge.IsStoreLoaded && AlleTro.Bridge.IsConnected)
 			{

@@ -159,6 +159,7 @@ public partial class GUIController : MonoBehaviour
 	{
 		CheckBoxAnimationEnded();
 		CheckGiveItems();
+		CheckCloseBoxScreen();
 	}
 	
 	/// <summary>

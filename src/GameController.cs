@@ -972,14 +972,12 @@ public class GameController : MonoBehaviour {
                     sprite.topAnchor.absolute += 2;
                 }
             } else if (direction == TutorialGuiMovementDirection.Down) {
-                // The Down movement uses the left and right anchors together with the vertical
-                // offset, so it moves sideways just like Right does.
-                if (sprite.leftAnchor.absolute > tutorialGUIoffsetVertical - sprite.width) {
-                    sprite.leftAnchor.absolute = -tutorialGUIoffsetVertical;
-                    sprite.rightAnchor.absolute = -tutorialGUIoffsetVertical + sprite.width;
+                if (sprite.bottomAnchor.absolute < -tutorialGUIoffsetVertical) {
+                    sprite.bottomAnchor.absolute = -105;
+                    sprite.topAnchor.absolute = -105 + sprite.height;
                 } else {
-                    sprite.leftAnchor.absolute += 5;
-                    sprite.rightAnchor.absolute += 5;
+                    sprite.bottomAnchor.absolute -= 2;
+                    sprite.topAnchor.absolute -= 2;
                 }
             }
         }

@@ -1,0 +1,19 @@
+// Stand-in for the game's boss manager: keeps whether a boss is on the scene.
+using UnityEngine;
+
+public class BossManager : MonoBehaviour
+{
+	public static BossManager Instance { get; private set; }
+
+	public bool bossIsOnScene;
+
+	public bool BossIsOnScene
+	{
+		get { return bossIsOnScene; }
+	}
+
+	void Awake()
+	{
+		Instance = this;
+	}
+}
