@@ -84,9 +84,23 @@ public static partial class Scene
 					array.SetValue(Make(type.GetElementType(), field.Name + i, parent), i);
 				field.SetValue(owner, array);
 			}
+			else if (value == null && !IsWidget(type))
+				field.SetValue(owner, Serialized(type));
 			else if (field.Name.StartsWith("panel") && value is GameObject panel)
 				panels[field.Name] = panel.transform;
 		}
+	}
+
+	// What Unity's serializer gives an inspector field left empty: "", an empty array or list, a new object.
+	static object Serialized(Type type)
+	{
+		if (type == typeof(string))
+			return "";
+		if (type.IsArray)
+			return Array.CreateInstance(type.GetElementType(), 0);
+		if ((type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) || type.IsDefined(typeof(SerializableAttribute), false))
+			return Activator.CreateInstance(type);
+		return null;
 	}
 
 	static bool IsWidget(Type type)
@@ -109,6 +123,7 @@ public static partial class Scene
 	{
 		var holder = new GameObject(name + "Parent", parent);
 		Kit(holder);
+		holder.AddComponent<SpriteMask>();
 		var go = new GameObject(name, holder.transform);
 		Component main = null;
 		if (type == typeof(Transform))
