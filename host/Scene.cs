@@ -145,6 +145,8 @@ public static partial class Scene
 		go.AddComponent<TweenPosition>();
 		go.AddComponent<TweenScale>();
 		go.AddComponent<UIButton>();
+		if (go.GetComponent<UILabel>() != null)
+			go.AddComponent<I2.Loc.Localize>();
 	}
 
 	static int Length(string field)
