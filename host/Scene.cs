@@ -163,6 +163,12 @@ public static partial class Scene
 			var label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				text.AppendLine("  " + go.name + ": " + label.text);
+			var mesh = go.GetComponent<TextMesh>();
+			if (mesh != null && !string.IsNullOrEmpty(mesh.text))
+				text.AppendLine("  " + go.name + ": " + mesh.text);
+			var button = go.GetComponent<UIButton>();
+			if (button != null && !button.enabled)
+				text.AppendLine("  " + go.name + ": off");
 		}
 		return text.ToString();
 	}

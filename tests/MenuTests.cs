@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -38,5 +41,169 @@ public class MenuTests
 		Assert.Equal(device, GUIResolution.instance.GetDevice().name);
 		Assert.Equal(texture, GameObject.Find("background").GetComponent<UITexture>().mainTexture.name);
 		Assert.All(Resources.FindObjectsOfTypeAll(typeof(UIRoot)).Cast<UIRoot>(), r => Assert.Equal(rootHeight, r.manualHeight));
+	}
+
+	[Fact]
+	public void SocialButtonsHideForGoodAndTheirRewardAddsCoins()
+	{
+		var save = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".save");
+		try
+		{
+			Scene.Build(new Scene.Options { save = save }, () => GameData.SaveHighScore(4321));
+			Engine.Run(3);
+			var gui = GUIController.instance;
+			Play.Send("GUIController", "DisableTwitterButton");
+			Play.Send("GUIController", "DisableGooglePlusButton");
+			Assert.False(gui.twitterButton.activeInHierarchy);
+			Assert.False(gui.googlePlusButton.activeInHierarchy);
+			Play.Send("AppEventHandler", "OnApplicationPause", false);
+			Assert.Equal(0, GameData.LoadCoin());
+			gui.socialNetworkReward = true;
+			Play.Send("AppEventHandler", "OnApplicationPause", false);
+			Play.Send("AppEventHandler", "OnApplicationPause", false);
+			Assert.Equal(250, GameData.LoadCoin());
+			Play.NoErrors();
+			Scene.Quit();
+			// A new run with the same save file: what the start command prints.
+			Scene.Build(new Scene.Options { save = save });
+			Engine.Run(3);
+			var menu = Scene.Show();
+			Assert.Contains("panels: panelIni", menu);
+			Assert.Contains("highscore3D: HIGH SCORE     4321", menu);
+			Assert.Contains("freeBoxText: FREE GIFT", menu);
+			Assert.Contains("facebookRw: 250", menu);
+			Assert.DoesNotContain("twitterRw", menu);
+			Assert.DoesNotContain("googlePlusRw", menu);
+			Assert.Contains("totalCoins0: 250", menu);
+			Play.NoErrors();
+		}
+		finally
+		{
+			File.Delete(save);
+		}
+	}
+
+	[Fact]
+	public void FreeBoxWaitsResetsAndARewardedVideoOnTheMenuOpensOne()
+	{
+		var start = new DateTime(2030, 1, 1);
+		var clock = start;
+		ShopCharacter.now = () => clock;
+		Play.Start();
+		var gui = GUIController.instance;
+		var button = gui.freeBoxButton.GetComponent<UIButton>();
+		Play.Send("GUIController", "OpenPanelOptions");
+		AppEventHandler.showAdMobRewardedAd();
+		Assert.Equal(0, GameData.LoadFreeBoxCount());
+		Engine.Run(0.2f);
+		Play.Send("GUIController", "OpenPanelIni");
+		for (int i = 0; i < 3; i++)
+		{
+			clock = start.AddHours(4 * i);
+			Play.Send("AppEventHandler", "OnApplicationPause", false);
+			Assert.True(button.enabled);
+			AppEventHandler.showAdMobRewardedAd();
+			Assert.False(button.enabled);
+			Assert.True(gui.panelReward.activeInHierarchy);
+			Play.Send("GUIController", "ClosePanelRewardBox");
+		}
+		clock = start.AddHours(23);
+		Play.Send("AppEventHandler", "OnApplicationPause", false);
+		Assert.False(button.enabled);
+		clock = start.AddHours(24);
+		Play.Send("AppEventHandler", "OnApplicationPause", false);
+		Assert.True(button.enabled);
+		ShopCharacter.now = () => DateTime.UtcNow;
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void OptionsSoundButtonFollowsTheSavedSetting()
+	{
+		Play.Start(prefs: () => GameData.SaveSound(false));
+		var gui = GUIController.instance;
+		void Sound(bool on)
+		{
+			foreach (var b in new[] { gui.soundBttMM, gui.soundBttGP })
+			{
+				Assert.Equal(on, b.transform.Find("ON").gameObject.activeSelf);
+				Assert.Equal(!on, b.transform.Find("OFF").gameObject.activeSelf);
+			}
+		}
+		Play.Send("GUIController", "OpenPanelOptions");
+		Assert.True(gui.panelOptions.activeInHierarchy);
+		Sound(false);
+		Play.Send("GUIController", "OpenPanelIni");
+		Assert.True(gui.panelOptions.activeInHierarchy);
+		GameData.SaveSound(true);
+		Engine.Run(0.2f);
+		Play.Send("GUIController", "OpenPanelIni");
+		Play.Send("GUIController", "OpenPanelOptions");
+		Sound(true);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void NewsOpensOnTheMenuOncePerNewVersion()
+	{
+		Play.Start(prefs: () => GameData.SaveBundleVersion("2.2.0"));
+		var gui = GUIController.instance;
+		Play.Send("GUIController", "OpenPanelOptions");
+		Engine.Run(4);
+		Assert.False(gui.panelNews.activeInHierarchy);
+		Play.Send("GUIController", "OpenPanelIni");
+		Assert.True(gui.panelNews.activeInHierarchy);
+		Assert.True(gui.IsBlurEnabled());
+		Assert.Equal(AppEventHandler.bundleVersion, GameData.LoadBundleVersion());
+		Play.Send("GUIController", "ClosePanelNews");
+		Engine.Run(4);
+		Assert.False(gui.panelNews.activeInHierarchy);
+		Assert.True(gui.panelIni.activeInHierarchy);
+		Assert.False(gui.IsBlurEnabled());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void DialogShowsItsButtonsAndAnswersItsHandler()
+	{
+		Play.Start();
+		var gui = GUIController.instance;
+		var answers = new List<bool>();
+		Dialog.Create("Quit", "Leave?", "Yes", "No").OnComplete += answers.Add;
+		Assert.True(gui.IsPanelDialog());
+		Assert.Equal(new[] { "Quit", "Leave?", "Yes", "No" }, new[] { gui.dialogTitle.text, gui.dialogMessage.text, gui.dialogYes.text, gui.dialogNo.text });
+		Assert.True(gui.dialogNo.transform.parent.gameObject.activeInHierarchy);
+		Assert.True(gui.IsBlurEnabled());
+		Play.Send("Dialog", "OnDialogCancel");
+		Assert.False(gui.IsPanelDialog());
+		Dialog.Create("Error", "No connection").OnComplete += answers.Add;
+		Assert.Equal("OK", gui.dialogYes.text);
+		Assert.False(gui.dialogNo.transform.parent.gameObject.activeInHierarchy);
+		Play.Send("Dialog", "OnDialogDone");
+		Assert.Equal(new[] { false, true }, answers);
+		Assert.False(gui.IsPanelDialog());
+		Assert.False(gui.IsBlurEnabled());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WaitPanelClockEmptiesAndFills()
+	{
+		Play.Start();
+		var gui = GUIController.instance;
+		var clock = Scene.Get<GUIWait>().clock;
+		Play.Send("GUIController", "OpenPanelWait");
+		Assert.True(gui.IsPanelWait());
+		Assert.True(gui.IsBlurEnabled());
+		Engine.Run(1);
+		Assert.InRange(clock.fillAmount, 0.45f, 0.55f);
+		Assert.False(clock.invert);
+		Engine.Run(1.5f);
+		Assert.True(clock.invert);
+		Assert.InRange(clock.fillAmount, 0.2f, 0.3f);
+		Play.Send("GUIController", "ClosePanelWait");
+		Assert.False(gui.IsPanelWait());
+		Assert.False(gui.IsBlurEnabled());
+		Play.NoErrors();
 	}
 }
