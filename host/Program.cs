@@ -44,6 +44,7 @@ public static class Program
 		{
 			case "wait": Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "key": Engine.PressKey(Enum.Parse<KeyCode>(words[1])); Engine.Step(); break;
+			case "click": Engine.PressMouse(0); Engine.Step(); break;
 			case "show": Console.Write(Scene.Show()); break;
 			default:
 				var target = GameObject.Find(words[0]);
