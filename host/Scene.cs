@@ -131,8 +131,6 @@ public static partial class Scene
 		else if (type != typeof(GameObject))
 			main = go.AddComponent(type);
 		Kit(go);
-		if (main is GUIGrid)
-			Fill(main, go.transform);
 		if (type == typeof(GameObject) && name.StartsWith("panel"))
 			panels[name] = go.transform;
 		return main == null ? go : main;
