@@ -57,4 +57,19 @@ public class GUICallbacks : MonoBehaviour
 		GameController.instace.ResetSaveMe();
 		GameController.instace.SaveMe();
 	}
+
+	// The save-me button: pays its cost in bills (the saved ones first, then the run's) and the run
+	// goes on; refused without enough bills, so the countdown goes on.
+	public void OnClickGPSaveMe()
+	{
+		int cost = GameController.instace.GetSaveMeCost();
+		int saved = Mathf.Min(cost, GameData.LoadBill());
+		if (saved + GameAttribute.gameAttribute.bill < cost)
+		{
+			return;
+		}
+		GameData.SaveBill(GameData.LoadBill() - saved);
+		GameAttribute.gameAttribute.bill -= cost - saved;
+		OnGPSaveMeVideoComplete();
+	}
 }
