@@ -31,6 +31,7 @@ public static partial class Scene
 
 	static Transform uiRoot;
 	static List<Component> scene;
+	static Dictionary<FieldInfo, object> firstValues;
 	static readonly Dictionary<string, Transform> panels = new Dictionary<string, Transform>();
 
 	// saved: what an earlier run left in PlayerPrefs, set before the scene wakes.
@@ -44,6 +45,12 @@ public static partial class Scene
 		Engine.SetPlatform(options.platform);
 		if (options.save != null)
 			Engine.SetSaveFile(options.save);
+		// Each build is a new start of the program: the game's private static fields get back the
+		// values they had at the first start.
+		firstValues = firstValues ?? behaviours.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var first in firstValues)
+			first.Key.SetValue(null, first.Value);
 		panels.Clear();
 		uiRoot = new GameObject("UI Root").AddComponent<UIRoot>().transform;
 		scene = behaviours.Select(t => new GameObject(t.Name).AddComponent(t)).ToList();
