@@ -1,4 +1,4 @@
-// Stand-in for the game's player car controller: keeps the power-up timers the HUD shows, takes hits and runs the save-me countdown on death.
+// Stand-in for the game's player car controller: keeps the power-up timers the HUD shows, takes the player's moves (each doing its tutorial step), takes hits and runs the save-me countdown on death.
 using System.Collections;
 using UnityEngine;
 
@@ -31,6 +31,11 @@ public class Controller : MonoBehaviour
 		timeShield = Tick(timeShield, dt);
 		if (multiply && !IsMultiplyActive())
 			GUIController.instance.EndScoreX2();
+		// A police car that came beside the car and has gone by without a crash: dodged.
+		bool beside = GameController.instace.GetEnemyRandomController().Exists(e => e.IsReachingPlayer());
+		if (enemyBeside && !beside)
+			GameController.instace.TutorialStepDone("enemy", "Dodge");
+		enemyBeside = beside;
 	}
 
 	private float Tick(float time, float dt)
@@ -85,6 +90,7 @@ public class Controller : MonoBehaviour
 	public void ActivateSprint(float seconds)
 	{
 		timeSprint = seconds;
+		GameController.instace.TutorialStepDone("nitro", "Nitro");
 	}
 
 	public void ActivateMagnet(float seconds)
@@ -111,6 +117,7 @@ public class Controller : MonoBehaviour
 	public void ActivateShield(float seconds)
 	{
 		timeShield = seconds;
+		GameController.instace.TutorialStepDone("shield", "Shield");
 	}
 
 	public bool IsSprintActive()
@@ -190,5 +197,42 @@ public class Controller : MonoBehaviour
 		GUIController.instance.SaveMeOff();
 		GameController.instace.ResetSaveMe();
 		GameController.instace.StartCoroutine(GameController.instace.ResetGame());
+	}
+
+	// The player's moves, as the host sends them to the car (`Player1 Move left`); each does its tutorial step.
+	public float laneChangeTime = 0.25f;
+	bool enemyBeside;
+
+	public void Move(string side)
+	{
+		int lane = side == "left" ? -1 : side == "right" ? 1 : 0;
+		if (lane == 0 || !GameController.instace.PlayerIsRunning())
+			return;
+		float x = Mathf.Clamp(transform.position.x + lane * GameController.instace.GetSizeLaneX(), GameController.instace.GetLeftLaneX(), GameController.instace.GetRightLaneX());
+		StartCoroutine(ChangeLane(x));
+		GameController.instace.TutorialStepDone(side, "Move " + side);
+	}
+
+	public void Jump()
+	{
+		if (GameController.instace.PlayerIsRunning())
+			GameController.instace.TutorialStepDone("jump", "Jump");
+	}
+
+	public void Roll()
+	{
+		if (GameController.instace.PlayerIsRunning())
+			GameController.instace.TutorialStepDone("roll", "Roll");
+	}
+
+	// The car reaches its lane after laneChangeTime; only then may the tutorial's next lane step begin.
+	IEnumerator ChangeLane(float x)
+	{
+		yield return new WaitForSeconds(laneChangeTime);
+		transform.position = new Vector3(x, transform.position.y, transform.position.z);
+		if (GameController.instace.tutorialStep == 1)
+			GameController.instace.BeginningStep1();
+		else if (GameController.instace.tutorialStep == 2)
+			GameController.instace.BeginningStep2();
 	}
 }
