@@ -30,8 +30,8 @@ public static class Program
 			Console.WriteLine("> " + line);
 			Run(line);
 		}
-		if (!Engine.quitRequested)
-			Scene.Quit();
+		// Unity tells the behaviours that the application quits, also after Application.Quit.
+		Scene.Quit();
 		return 0;
 	}
 

@@ -89,7 +89,7 @@ public class AppEventHandler : MonoBehaviour
 	private static void HandleOnAdLoadedStatic(object sender, EventArgs args)
 	{
 		Debug.Log ("Anuncio: OnAdLoadedStatic event received.");
-		if (firstAd && !GameData.LoadTutorial ()) {
+		if (firstAd && !GameData.LoadTutorial () && !GameData.LoadNoAds ()) {
 			showAdMobStaticAd ();
 			AlleTro.Bridge.logEventGoogleAnalytics ("Ads", "Show Static", "main-menu");
 		}
