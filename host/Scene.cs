@@ -40,7 +40,6 @@ public static partial class Scene
 		Engine.Reset();
 		AlleTro.Bridge.TestReset();
 		GoogleMobileAds.Api.RewardBasedVideoAd.TestReset();
-		Fresh(typeof(AppEventHandler));
 		I2.Loc.LocalizationManager.Reset();
 		Engine.SetScreen(options.width, options.height);
 		Engine.SetPlatform(options.platform);
@@ -59,7 +58,6 @@ public static partial class Scene
 		foreach (var component in scene.ToList())
 			Fill(component, component.transform);
 		Wire();
-		Lookups();
 		saved?.Invoke();
 		Engine.Begin();
 	}
@@ -187,35 +185,5 @@ public static partial class Scene
 	{
 		foreach (var go in Engine.objects.ToList())
 			go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
-	}
-
-	// A type's statics as a new run of the program has them: the values they had when first read.
-	static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
-
-	static void Fresh(Type type)
-	{
-		foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-		{
-			object value;
-			if (!firstValues.TryGetValue(f, out value))
-				firstValues[f] = value = f.GetValue(null);
-			f.SetValue(null, value);
-		}
-	}
-
-	// What the pause panel and the score banner look up: the mission labels' Localize, the sound
-	// buttons' ON and OFF, the banner car's model (other jobs add the same; each is added once).
-	static void Lookups()
-	{
-		var gui = Get<GUIController>();
-		foreach (var label in gui.buyMissionLabelsMM.Concat(gui.missionLabelsGP).Concat(gui.infoMissionLabels))
-			if (label.GetComponent<I2.Loc.Localize>() == null)
-				label.gameObject.AddComponent<I2.Loc.Localize>();
-		foreach (var button in new[] { gui.soundBttMM, gui.soundBttGP })
-			foreach (var name in new[] { "ON", "OFF" })
-				if (button.transform.Find(name) == null)
-					new GameObject(name, button.transform).AddComponent<UISprite>();
-		if (gui.bannerCar3D.GetComponentInChildren<Animator>() == null)
-			new GameObject("bannerCar3DModel", gui.bannerCar3D.transform).AddComponent<Animator>();
 	}
 }
