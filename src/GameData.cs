@@ -3,7 +3,7 @@ using UnityEngine;
 // The saved data of the game, kept in PlayerPrefs.
 public static class GameData
 {
-	// --- saved data, runs, settings (GameData helper) ---
+	// Saved data, runs and settings.
 	static bool LoadFlag(string key, bool def)
 	{
 		return PlayerPrefs.GetInt(key, def ? 1 : 0) != 0;
@@ -137,7 +137,7 @@ public static class GameData
 	public static bool LoadShowingLeaderboard() { return LoadFlag("ShowingLeaderboard", false); }
 	public static void SaveShowingLeaderboard(bool value) { SaveFlag("ShowingLeaderboard", value); }
 
-	// --- shop and garage (ShopCharacter helper) ---
+	// The shop and garage.
 	// Free box times are kept as ticks in a string; a missing key reads as DateTime.MinValue.
 	public static void SaveFreeBoxTime(System.DateTime time)
 	{
@@ -170,7 +170,7 @@ public static class GameData
 	}
 
 
-	// --- missions (Missions helper) ---
+	// The missions.
 	public static int LoadMissionGroup() { return PlayerPrefs.GetInt("MissionGroup", 0); }
 	public static void SaveMissionGroup(int group) { PlayerPrefs.SetInt("MissionGroup", group); }
 	public static float LoadMissionProgress(int mission) { return PlayerPrefs.GetFloat("MissionProgress" + mission, 0f); }
