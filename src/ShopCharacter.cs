@@ -471,7 +471,7 @@ public class ShopCharacter : MonoBehaviour
 		SetImpulsesOwned(GetImpulsesOwned() - 1);
 		GameData.SaveToDisk();
 		Controller player = GameController.instace.GetPlayerController();
-		player.timeImpulse = GameController.instace.impulseTime;
+		player.ActivateImpulse(GameController.instace.impulseTime);
 		while (player.IsImpulseActive())
 		{
 			yield return null;
