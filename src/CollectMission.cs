@@ -148,7 +148,7 @@ public class CollectMission : MonoBehaviour
 				ShopCharacter.instance.AddCoins(reward.amount, "CollectMission");
 				break;
 			case RewardType.Bill:
-				GameData.SaveBill(GameData.LoadBill() + reward.amount);
+				ShopCharacter.instance.AddBills(reward.amount, "CollectMission");
 				break;
 			case RewardType.Impulse:
 				GameController.instace.GotImpulse(reward.amount);

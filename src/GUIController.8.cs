@@ -404,8 +404,8 @@ public partial class GUIController : MonoBehaviour {
 	public void SetBannerPrices()
 	{
 		// Store prices are requested on iPhone and Android. On other platforms, or while the
-		// store is not loaded or offline, the generic buy text is shown, and a store load is also
-		// started.
+		// store is not loaded or offline, the generic buy text is shown; on iPhone and Android a
+		// store load is then also started.
 		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{
 			if(AlleTro.Bridge.IsStoreLoaded && AlleTro.Bridge.IsConnected)

@@ -22,7 +22,7 @@ public class GameAttribute : MonoBehaviour
 	public int saveMeCount;
 
 	// Speed taken away by a side hit (0 once restored) and speed added by power-ups (sprint,
-	// impulse); the player's controller sets them.
+	// impulse); the player's driving that would set them is not rebuilt, so nothing sets them.
 	public float sideHitSpeedLoss;
 	public float effectSpeed;
 

@@ -179,18 +179,18 @@ public static class GameData
 	public static void SaveDailyMissionDay(int day) { PlayerPrefs.SetInt("DailyMissionDay", day); }
 	public static string LoadDailyMissionSymbol(int symbol) { return PlayerPrefs.GetString("DailyMissionSymbol" + symbol, ""); }
 	public static void SaveDailyMissionSymbol(int symbol, string value) { PlayerPrefs.SetString("DailyMissionSymbol" + symbol, value); }
-	public static bool LoadDailyMissionSymbolDone(int symbol) { return PlayerPrefs.GetInt("DailyMissionSymbolDone" + symbol, 0) == 1; }
-	public static void SaveDailyMissionSymbolDone(int symbol, bool value) { PlayerPrefs.SetInt("DailyMissionSymbolDone" + symbol, value ? 1 : 0); }
-	public static bool LoadDailyMissionRewardDone() { return PlayerPrefs.GetInt("DailyMissionRewardDone", 0) == 1; }
-	public static void SaveDailyMissionRewardDone(bool value) { PlayerPrefs.SetInt("DailyMissionRewardDone", value ? 1 : 0); }
+	public static bool LoadDailyMissionSymbolDone(int symbol) { return LoadFlag("DailyMissionSymbolDone" + symbol, false); }
+	public static void SaveDailyMissionSymbolDone(int symbol, bool value) { SaveFlag("DailyMissionSymbolDone" + symbol, value); }
+	public static bool LoadDailyMissionRewardDone() { return LoadFlag("DailyMissionRewardDone", false); }
+	public static void SaveDailyMissionRewardDone(bool value) { SaveFlag("DailyMissionRewardDone", value); }
 	public static int LoadCollectMissionStart() { return PlayerPrefs.GetInt("CollectMissionStart", 0); }
 	public static void SaveCollectMissionStart(int day) { PlayerPrefs.SetInt("CollectMissionStart", day); }
 	public static int LoadCollectMissionCurrent() { return PlayerPrefs.GetInt("CollectMissionCurrent", 0); }
 	public static void SaveCollectMissionCurrent(int mission) { PlayerPrefs.SetInt("CollectMissionCurrent", mission); }
 	public static int LoadCollectMissionAmount() { return PlayerPrefs.GetInt("CollectMissionAmount", 0); }
 	public static void SaveCollectMissionAmount(int amount) { PlayerPrefs.SetInt("CollectMissionAmount", amount); }
-	public static bool LoadCollectMissionSucceed(int mission) { return PlayerPrefs.GetInt("CollectMissionSucceed" + mission, 0) == 1; }
-	public static void SaveCollectMissionSucceed(int mission, bool value) { PlayerPrefs.SetInt("CollectMissionSucceed" + mission, value ? 1 : 0); }
-	public static bool LoadCollectMissionRewardDone() { return PlayerPrefs.GetInt("CollectMissionRewardDone", 0) == 1; }
-	public static void SaveCollectMissionRewardDone(bool value) { PlayerPrefs.SetInt("CollectMissionRewardDone", value ? 1 : 0); }
+	public static bool LoadCollectMissionSucceed(int mission) { return LoadFlag("CollectMissionSucceed" + mission, false); }
+	public static void SaveCollectMissionSucceed(int mission, bool value) { SaveFlag("CollectMissionSucceed" + mission, value); }
+	public static bool LoadCollectMissionRewardDone() { return LoadFlag("CollectMissionRewardDone", false); }
+	public static void SaveCollectMissionRewardDone(bool value) { SaveFlag("CollectMissionRewardDone", value); }
 }

@@ -386,7 +386,7 @@ public class ShopCharacter : MonoBehaviour
 		GameData.SaveToDisk();
 	}
 
-	void AddBills(int amount, string reason)
+	public void AddBills(int amount, string reason)
 	{
 		GameData.SaveBill(GameData.LoadBill() + amount);
 		GUIController.instance.SetTotalBills(GameData.LoadBill());

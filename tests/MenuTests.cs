@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class MenuTests
+public class MenuTests : Clocks
 {
 	[Fact]
 	public void StartOpensTheMainMenuWithTheSavedValues()
@@ -113,7 +113,6 @@ public class MenuTests
 		clock = start.AddHours(24);
 		Play.Send("AppEventHandler", "OnApplicationPause", false);
 		Assert.True(button.enabled);
-		ShopCharacter.now = () => DateTime.UtcNow;
 		Play.NoErrors();
 	}
 

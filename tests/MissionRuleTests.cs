@@ -5,40 +5,23 @@ using Xunit;
 
 // The mission rules: a finished group raises the multiplier, a daily reward is given once, the day
 // changes, a finished collect mission gives its reward once and the next one begins.
-public class MissionRuleTests : IDisposable
+public class MissionRuleTests : Clocks
 {
-	static readonly DateTime Now = MissionTests.Now;
-
-	public MissionRuleTests()
-	{
-		DailyMission.now = () => Now;
-	}
-
-	public void Dispose()
-	{
-		DailyMission.now = () => DateTime.Now;
-	}
-
-	static void Race()
-	{
-		Play.Send("GUIController", "Play");
-		Engine.Run(5);
-	}
-
 	// The last group ends by distance in the race: every group is done, the multiplier is X3.
 	[Fact]
 	public void FinishedGroupRaisesTheMultiplier()
 	{
 		Play.Start(prefs: () =>
 		{
-			MissionTests.NoTutorial();
+			Play.NoTutorial();
 			GameData.SaveMissionGroup(1);
 			GameData.SaveMissionProgress(3, 4990);
 			GameData.SaveMissionDone(4, true);
 			GameData.SaveMissionDone(5, true);
 		});
 		var gui = GUIController.instance;
-		Race();
+		Play.Race();
+		Play.RunUntil(() => GameData.LoadMissionDone(3));
 		Assert.Equal("X2", gui.x2score.text);
 		Play.Send("GUIController", "Home");
 		Play.Send("GUIController", "OpenPanelMission");
@@ -46,7 +29,7 @@ public class MissionRuleTests : IDisposable
 		Assert.All(gui.completeMissionsMM.Take(3), s => Assert.True(s.gameObject.activeSelf));
 		Assert.Equal(1f, gui.progressBarMissionsMM.value);
 		Assert.Equal("X3", gui.rewardMissionsMM.text);
-		Race();
+		Play.Race();
 		Assert.Equal("X3", gui.x2score.text);
 		Play.NoErrors();
 	}
@@ -56,20 +39,20 @@ public class MissionRuleTests : IDisposable
 	{
 		Play.Start(prefs: () =>
 		{
-			MissionTests.NoTutorial();
-			GameData.SaveDailyMissionDay(MissionTests.Day(Now));
+			Play.NoTutorial();
+			GameData.SaveDailyMissionDay(Day(Now));
 			for (int i = 0; i < 4; i++)
 				GameData.SaveDailyMissionSymbolDone(i, true);
 			GameData.SaveDailyMissionReward(1);
 		});
 		var gui = GUIController.instance;
-		Race();
+		Play.Race();
 		Play.Send("GUIController", "Home");
 		Assert.True(gui.IsPanelReward());
 		Assert.Equal("200 TEXTOS/TEXTO_59", gui.textBoxItem.text);
 		Assert.Equal(200, GameData.LoadCoin());
 		Play.Send("GUIController", "OnPlayerTapsBoxRewardPanel");
-		Race();
+		Play.Race();
 		Play.Send("GUIController", "Home");
 		Assert.False(gui.IsPanelReward());
 		Assert.Equal(200, GameData.LoadCoin());
@@ -89,7 +72,7 @@ public class MissionRuleTests : IDisposable
 	{
 		Play.Start(prefs: () =>
 		{
-			GameData.SaveDailyMissionDay(MissionTests.Day(Now));
+			GameData.SaveDailyMissionDay(Day(Now));
 			for (int i = 0; i < 4; i++)
 			{
 				GameData.SaveDailyMissionSymbol(i, "" + (i + 1));
@@ -118,15 +101,15 @@ public class MissionRuleTests : IDisposable
 	{
 		Play.Start(prefs: () =>
 		{
-			MissionTests.NoTutorial();
+			Play.NoTutorial();
 			GameData.SaveHighScore(100000);
-			GameData.SaveCollectMissionStart(MissionTests.Day(Now) - mission);
+			GameData.SaveCollectMissionStart(Day(Now) - mission);
 			GameData.SaveCollectMissionCurrent(mission);
 		});
 		var gui = GUIController.instance;
 		for (int race = 0; race < 2; race++)
 		{
-			Race();
+			Play.Race();
 			CollectMission.instance.AddCollected(40);
 			Play.Send("Player1", "OnTriggerEnter");
 			Engine.Run(3.5f);

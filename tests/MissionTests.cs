@@ -4,31 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 8, 9, 10, 26 and 27: the mission panels, the info panels and the hubs.
-public class MissionTests : IDisposable
+public class MissionTests : Clocks
 {
-	public static readonly DateTime Now = new DateTime(2024, 5, 10, 18, 30, 0);
-
-	public MissionTests()
-	{
-		DailyMission.now = () => Now;
-	}
-
-	public void Dispose()
-	{
-		DailyMission.now = () => DateTime.Now;
-	}
-
-	public static int Day(DateTime date)
-	{
-		return (int)(date.Ticks / TimeSpan.TicksPerDay);
-	}
-
-	public static void NoTutorial()
-	{
-		GameData.SaveTutorial(false);
-		GameData.SaveFirstPlay(false);
-	}
-
 	static string[] Texts(UILabel[] labels)
 	{
 		return labels.Take(3).Select(l => l.text).ToArray();
@@ -122,7 +99,7 @@ public class MissionTests : IDisposable
 	{
 		Play.Start(prefs: () =>
 		{
-			NoTutorial();
+			Play.NoTutorial();
 			GameData.SaveMissionDone(0, true);
 			GameData.SaveMissionDone(2, true);
 		});
@@ -161,7 +138,7 @@ public class MissionTests : IDisposable
 	[Fact]
 	public void HubsSlideInAndOut()
 	{
-		Play.Start(prefs: NoTutorial);
+		Play.Start(prefs: Play.NoTutorial);
 		var gui = GUIController.instance;
 		Play.Send("GUIController", "Play");
 		Engine.Run(5);

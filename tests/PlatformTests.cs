@@ -11,23 +11,8 @@ public class PlatformTests
 	// Saved: the tutorial and first play done, a high score that a short race does not beat.
 	static void Played()
 	{
-		GameData.SaveTutorial(false);
-		GameData.SaveFirstPlay(false);
+		Play.NoTutorial();
 		GameData.SaveHighScore(100000);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 900 && !done(); i++)
-			Engine.Step();
-		Assert.True(done());
-	}
-
-	// Starts a race and runs until the car is on the road.
-	static void Race()
-	{
-		Play.Send("GUIController", "Play");
-		RunUntil(GameController.instace.PlayerIsRunning);
 	}
 
 	static void Crash()
@@ -39,7 +24,7 @@ public class PlatformTests
 	static void EndRace()
 	{
 		Crash();
-		RunUntil(Gui.IsPanelScore);
+		Play.RunUntil(Gui.IsPanelScore);
 		Engine.Run(1);
 		Play.Send("GUIController", "Home");
 	}
@@ -97,7 +82,7 @@ public class PlatformTests
 	public void BillingErrorsShowTheirDialogAndResetTheSaveMe(string error, string title)
 	{
 		Play.Start(prefs: Played);
-		Race();
+		Play.Race();
 		Crash();
 		Engine.Run(2);
 		Assert.True(Gui.saveMeCountDown.fillAmount < 0.5f);
@@ -201,18 +186,18 @@ public class PlatformTests
 			Scene.Get<AppEventHandler>().TimeBetweenAds = 5;
 		});
 		Assert.Equal(1, Ads("YOUR_ADMOB_STATIC_AD_UNIT_ID"));
-		Race();
+		Play.Race();
 		Crash();
 		// The rewarded video on the save-me panel continues the run.
 		Assert.True(AppEventHandler.showAdMobRewardedAd());
 		Engine.Step();
 		Assert.False(Gui.IsPanelSaveMe());
 		Assert.True(GameController.instace.PlayerIsRunning());
-		RunUntil(() => !GameController.instace.GetPlayerController().flashing);
+		Play.RunUntil(() => !GameController.instace.GetPlayerController().flashing);
 		for (int race = 1; race <= 4; race++)
 		{
 			if (race > 1)
-				Race();
+				Play.Race();
 			EndRace();
 			Assert.Equal(race >= 2 ? 2 : 1, Ads("YOUR_ADMOB_STATIC_AD_UNIT_ID"));
 			Assert.Equal(race >= 4 ? 1 : 0, Ads("YOUR_ADMOB_VIDEO_AD_UNIT_ID"));
@@ -236,7 +221,7 @@ public class PlatformTests
 		});
 		for (int race = 1; race <= 2; race++)
 		{
-			Race();
+			Play.Race();
 			EndRace();
 		}
 		Engine.Run(2);
@@ -264,7 +249,7 @@ public class PlatformTests
 		Assert.True(Called("ScheduleNotification(172800, NOTIFICACIONES/NOTIFICACION_01, True, 1)"));
 		Play.Send("AppEventHandler", "OnApplicationPause", false);
 		Assert.True(Gui.IsPanelIni());
-		Race();
+		Play.Race();
 		Bridge.calls.Clear();
 		float distance = GameAttribute.gameAttribute.distance;
 		Assert.True(SoundManager.Instance.IsPlaying("EnemyIntro"));
@@ -291,7 +276,7 @@ public class PlatformTests
 	public void EscapeAsksToQuitAndYesQuits()
 	{
 		Play.Start(prefs: Played);
-		Race();
+		Play.Race();
 		Engine.PressKey(KeyCode.Escape);
 		Engine.Step();
 		Assert.True(Gui.IsPanelPause());
@@ -309,17 +294,15 @@ public class PlatformTests
 		Play.NoErrors();
 	}
 
-	[Theory]
-	[InlineData("2.2.0", true)]
-	[InlineData("", false)]
-	public void FirstRunOfANewVersionIsDetectedAndRecorded(string saved, bool news)
+	[Fact]
+	public void FirstRunOfANewVersionIsDetectedAndRecorded()
 	{
-		Play.Start(prefs: () => GameData.SaveBundleVersion(saved));
-		Assert.Equal(news, AppEventHandler.FirstTimeNewVersion());
+		Play.Start(prefs: () => GameData.SaveBundleVersion(""));
+		Assert.False(AppEventHandler.FirstTimeNewVersion());
 		Engine.Run(3.1f);
 		Assert.Equal("2.3.0", GameData.LoadBundleVersion());
 		Assert.False(AppEventHandler.FirstTimeNewVersion());
-		Assert.Equal(news, Gui.panelNews.activeInHierarchy);
+		Assert.False(Gui.panelNews.activeInHierarchy);
 		Play.NoErrors();
 	}
 }

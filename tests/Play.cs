@@ -21,4 +21,50 @@ public static class Play
 	{
 		Assert.Empty(Engine.errors);
 	}
+
+	// Saved: the tutorial and first play done.
+	public static void NoTutorial()
+	{
+		GameData.SaveTutorial(false);
+		GameData.SaveFirstPlay(false);
+	}
+
+	// Steps until done holds, for at most the given seconds.
+	public static void RunUntil(Func<bool> done, float seconds = 15)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+			Engine.Step();
+		Assert.True(done());
+	}
+
+	// Plays from the main menu until the car is on the road and the pause button is on.
+	public static void Race()
+	{
+		Send("GUIController", "Play");
+		RunUntil(() => GameController.instace.PlayerIsRunning() && GUIController.instance.pauseBtt.isEnabled);
+	}
+}
+
+// Test classes that set a clock derive from this: the daily missions start at Now, and every clock
+// is the real one again after each test.
+public class Clocks : IDisposable
+{
+	public static readonly DateTime Now = new DateTime(2024, 5, 10, 18, 30, 0);
+
+	public Clocks()
+	{
+		DailyMission.now = () => Now;
+	}
+
+	public void Dispose()
+	{
+		DailyMission.now = () => DateTime.Now;
+		ShopCharacter.now = () => DateTime.UtcNow;
+	}
+
+	// The day number that the daily and collect missions save.
+	public static int Day(DateTime date)
+	{
+		return (int)(date.Ticks / TimeSpan.TicksPerDay);
+	}
 }

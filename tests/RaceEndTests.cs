@@ -14,13 +14,10 @@ public class RaceEndTests
 	{
 		Play.Start(prefs: () =>
 		{
-			GameData.SaveTutorial(false);
-			GameData.SaveFirstPlay(false);
+			Play.NoTutorial();
 			prefs?.Invoke();
 		});
-		Play.Send("GUIController", "Play");
-		Engine.Run(5);
-		Assert.True(Gui.pauseBtt.isEnabled);
+		Play.Race();
 	}
 
 	[Fact]
@@ -72,7 +69,7 @@ public class RaceEndTests
 		Assert.True(Run.life > 0);
 		Assert.Equal(1, GameData.LoadBill());
 		Run.bill = 1;
-		Engine.Run(4);
+		Play.RunUntil(() => Run.distance > 50);
 		Play.Send("Player1", "OnTriggerEnter");
 		Assert.Equal("1", Gui.saveMeCostBills.text);
 		Assert.Equal("2", Gui.saveMeTotalBills.text);

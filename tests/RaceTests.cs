@@ -7,32 +7,17 @@ using Xunit;
 // The race: play, tutorial, police cars, power-up bars, consumables.
 public class RaceTests
 {
-	static void Raced()
-	{
-		GameData.SaveTutorial(false);
-		GameData.SaveFirstPlay(false);
-	}
-
 	// Plays from the main menu and lets the intro end.
 	static void Race(Action prefs = null)
 	{
-		Play.Start(prefs: prefs ?? Raced);
-		Play.Send("GUIController", "Play");
-		Engine.Run(3.5f);
-		Assert.True(GameAttribute.gameAttribute.isPlaying);
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-			Engine.Step();
-		Assert.True(done());
+		Play.Start(prefs: prefs ?? Play.NoTutorial);
+		Play.Race();
 	}
 
 	[Fact]
 	public void PlayRunsTheIntroThenScoresSpeedsUpAndUnlocksAchievementsWhenSignedIn()
 	{
-		Play.Start(prefs: Raced);
+		Play.Start(prefs: Play.NoTutorial);
 		var gui = GUIController.instance;
 		var game = GameController.instace;
 		var run = GameAttribute.gameAttribute;
@@ -41,7 +26,7 @@ public class RaceTests
 		var enemy = ShopCharacter.instance.enemyFollow;
 		Play.Send("GUIController", "Play");
 		var gaps = new List<float>();
-		RunUntil(() =>
+		Play.RunUntil(() =>
 		{
 			if (enemy.activeSelf)
 				gaps.Add(player.position.z - enemy.transform.position.z);
@@ -85,7 +70,7 @@ public class RaceTests
 		Action<int> shows = step =>
 		{
 			Assert.Equal(step, game.tutorialStep);
-			RunUntil(() => arrows[step].gameObject.activeSelf, 8);
+			Play.RunUntil(() => arrows[step].gameObject.activeSelf, 8);
 			Assert.Equal(new[] { step }, Enumerable.Range(0, arrows.Length).Where(i => arrows[i].gameObject.activeSelf));
 			Assert.Equal("Tutorial_" + game.tutorialSteps[step].GetId(), gui.tutorialText.text);
 		};
@@ -118,7 +103,7 @@ public class RaceTests
 		shows(4);
 		Play.Send("Player1", "ActivateShield", 5);
 		shows(5);
-		RunUntil(() => game.tutorialStep == 6, 15);
+		Play.RunUntil(() => game.tutorialStep == 6, 15);
 		shows(6);
 		Play.Send("Player1", "ActivateSprint", 3);
 		Engine.Run(3.5f);
@@ -131,7 +116,7 @@ public class RaceTests
 	[Fact]
 	public void PoliceCarsStartAfterTheDelayGrowInNumberThenComeInWavesWithAnXLNowAndThen()
 	{
-		Play.Start(prefs: Raced);
+		Play.Start(prefs: Play.NoTutorial);
 		var game = GameController.instace;
 		game.newEnemyOdds = 100;
 		(game.moreEnemiesTimeMin, game.moreEnemiesTimeMax) = (new[] { 3f, 5f }, new[] { 3.5f, 5.5f });
@@ -215,7 +200,7 @@ public class RaceTests
 	{
 		Race(() =>
 		{
-			Raced();
+			Play.NoTutorial();
 			GameData.SaveImpulses(1);
 			GameData.SaveCoin(250);
 		});

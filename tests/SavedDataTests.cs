@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rules of the saved data, the run state and the sounds.
+// The rules of the saved data.
 public class SavedDataTests
 {
 	[Fact]
@@ -26,36 +26,6 @@ public class SavedDataTests
 		Assert.Equal(160, GameData.LoadCoin());
 		Assert.Equal(7, GameData.LoadBill());
 		Assert.Equal(1500, GameData.LoadHighScore());
-		Play.NoErrors();
-	}
-
-	[Fact]
-	public void FirstStartIsToldOnce()
-	{
-		Engine.Reset();
-		Assert.True(GameData.IsFirstLoad());
-		Assert.True(GameData.IsFirstLaunch());
-		Assert.False(GameData.IsFirstLaunch());
-		Assert.True(GameData.IsFirstLoad());
-		GameData.SaveToDisk();
-		Assert.False(GameData.IsFirstLoad());
-		Play.NoErrors();
-	}
-
-	[Fact]
-	public void APausedSoundResumesAndAStoppedOneDoesNot()
-	{
-		Scene.Build(new Scene.Options());
-		var sounds = SoundManager.Instance;
-		sounds.Play("Music");
-		sounds.Play("Engine");
-		sounds.PauseAllSounds();
-		Assert.True(sounds.IsPaused("Music"));
-		sounds.Stop("Engine");
-		sounds.ResumeAllSounds();
-		Assert.True(sounds.IsPlaying("Music"));
-		Assert.False(sounds.IsPlaying("Engine"));
-		Assert.False(sounds.IsPaused("Engine"));
 		Play.NoErrors();
 	}
 }

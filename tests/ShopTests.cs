@@ -4,16 +4,11 @@ using UnityEngine;
 using Xunit;
 
 // The garage (cars, skins, upgrades) and the shop (packs, consumables, box), and the shop's rules.
-public class ShopTests : IDisposable
+public class ShopTests : Clocks
 {
 	const string Selected = "TEXTOS/TEXTO_72", Owned = "TEXTOS/TEXTO_78";
 	static GUIController gui { get { return GUIController.instance; } }
 	static ShopCharacter shop { get { return ShopCharacter.instance; } }
-
-	public void Dispose()
-	{
-		ShopCharacter.now = () => DateTime.UtcNow;
-	}
 
 	static void Focus(string grid, int element)
 	{

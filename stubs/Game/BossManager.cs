@@ -5,12 +5,7 @@ public class BossManager : MonoBehaviour
 {
 	public static BossManager Instance { get; private set; }
 
-	public bool bossIsOnScene;
-
-	public bool BossIsOnScene
-	{
-		get { return bossIsOnScene; }
-	}
+	public bool BossIsOnScene { get; set; }
 
 	void Awake()
 	{

@@ -57,11 +57,11 @@ public class Controller : MonoBehaviour
 		pilotEnabled = true;
 	}
 
-	// Drives the car forward at the run's speed until it dies.
+	// Drives the car forward at the run's speed until it dies or the run ends.
 	public IEnumerator UpdateAction()
 	{
 		yield return null;
-		while (GameAttribute.gameAttribute.life > 0)
+		while (GameAttribute.gameAttribute.life > 0 && GameAttribute.gameAttribute.isPlaying)
 		{
 			if (!GameAttribute.gameAttribute.pause)
 				transform.position += new Vector3(0, 0, GameAttribute.gameAttribute.speed * Time.deltaTime);

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, tvOS = 31 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	// A plain orthographic mapping: the camera's position is the screen's centre and orthographicSize
 	// world units span half the screen's height; z is the distance in front of the camera.
 	public sealed class Camera : Behaviour
 	{
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f, fieldOfView = 60f, orthographicSize = 1f;
+		public float nearClipPlane = 0.3f, orthographicSize = 1f;
 
 		float PixelsPerUnit { get { return Screen.height / 2f / orthographicSize; } }
 
@@ -131,7 +131,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public sealed class BoxCollider : Collider

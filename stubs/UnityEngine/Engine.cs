@@ -418,7 +418,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Engine.Print(message?.ToString() ?? "Null"); }
 		public static void LogWarning(object message) { Engine.Print("Warning: " + (message?.ToString() ?? "Null")); }
-		public static void LogError(object message) { Engine.Print("Error: " + (message?.ToString() ?? "Null")); }
 	}
 
 	public sealed class Random

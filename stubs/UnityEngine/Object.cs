@@ -359,7 +359,6 @@ namespace UnityEngine
 			Engine.ActiveChanged(go, was);
 		}
 
-		public Transform GetChild(int index) { return children[index]; }
 
 		// Direct children by name; "a/b" walks down.
 		public Transform Find(string name)

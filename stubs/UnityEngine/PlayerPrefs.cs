@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
 
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
-		public static void DeleteAll() { prefs.Clear(); }
 
 		// One key a line: type (i/f/s), key and value separated by tabs; backslash, tab and line breaks escaped.
 		public static void Save()
