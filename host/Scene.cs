@@ -157,6 +157,8 @@ public static partial class Scene
 	static int Length(string field)
 	{
 		int n;
+		if (missionRows.Contains(field))
+			return Behaviour<Missions>().missionsPerGroup.Max();
 		return lengths.TryGetValue(field, out n) ? n : 4;
 	}
 

@@ -122,6 +122,10 @@ public class ShopCharacter : MonoBehaviour
 	public void Init()
 	{
 		StopAllCoroutines();
+		if (usingFullMultiply)
+		{
+			GameController.instace.GetPlayerController().ActivateFullMultiply(0);
+		}
 		usingImpulse = false;
 		usingShield = false;
 		usingFullMultiply = false;
@@ -501,6 +505,7 @@ public class ShopCharacter : MonoBehaviour
 		GameData.SaveToDisk();
 		Controller player = GameController.instace.GetPlayerController();
 		player.ActivateFullMultiply(float.MaxValue);
+		GUIController.instance.ShowScoreReward();
 		while (player.IsFullMultiplyActive())
 		{
 			yield return null;

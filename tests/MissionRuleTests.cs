@@ -26,7 +26,7 @@ public class MissionRuleTests : Clocks
 		Play.Send("GUIController", "Home");
 		Play.Send("GUIController", "OpenPanelMission");
 		Assert.Equal(new[] { "Mission_Run_5000", "Mission_Run_3000", "Mission_SaveMe_3" }, gui.buyMissionLabelsMM.Take(3).Select(l => l.text));
-		Assert.All(gui.completeMissionsMM.Take(3), s => Assert.True(s.gameObject.activeSelf));
+		Assert.All(gui.completeMissionsMM, s => Assert.True(s.gameObject.activeSelf));
 		Assert.Equal(1f, gui.progressBarMissionsMM.value);
 		Assert.Equal("X3", gui.rewardMissionsMM.text);
 		Play.Race();

@@ -68,7 +68,7 @@ public class RaceEndTests
 		Assert.True(Gui.IsPanelPlay());
 		Assert.True(Run.life > 0);
 		Assert.Equal(1, GameData.LoadBill());
-		Run.bill = 1;
+		Play.Send("Player1", "PickUp", "bill");
 		Play.RunUntil(() => Run.distance > 50);
 		Play.Send("Player1", "OnTriggerEnter");
 		Assert.Equal("1", Gui.saveMeCostBills.text);
@@ -102,12 +102,12 @@ public class RaceEndTests
 	[Fact]
 	public void EndOfRaceShowsRecordRewardsThenScore()
 	{
-		StartRace(() => GameData.SaveCoin(1000));
+		StartRace(() => { GameData.SaveCoin(1000); GameData.SaveCoinsx2(true); });
 		Engine.Run(2);
-		// What the run picked up: coins, bills, a magic box, the day's symbols, the collect items.
-		Run.coin = 120;
-		Run.bill = 3;
-		GameController.instace.magicBoxCount = 1;
+		// What the run picked up: coins (doubled by the purchase), bills, a magic box, the day's symbols, the collect items.
+		foreach (var item in new[] { "coin", "coin", "coin", "bill", "bill", "box" })
+			Play.Send("Player1", "PickUp", item);
+		Assert.Equal("6", Gui.coins.text);
 		for (int i = 0; i < 4; i++)
 			Play.Send("DailyMission", "CollectSymbol", i);
 		Play.Send("CollectMission", "AddCollected", 10);
@@ -134,8 +134,8 @@ public class RaceEndTests
 		Engine.Run(2);
 		Assert.True(Gui.IsPanelScore());
 		Assert.Equal(((int)Run.distance).ToString(), Gui.finalScore.text);
-		Assert.Equal("120", Gui.finalCoins.text);
-		Assert.Equal("3", Gui.finalBills.text);
+		Assert.Equal("6", Gui.finalCoins.text);
+		Assert.Equal("2", Gui.finalBills.text);
 		Assert.Equal(Gui.newHighScoreColor, (Color32)Gui.highScore.color);
 		Assert.True(Gui.banners[0].activeSelf);
 		Assert.Equal("BUY", Gui.bannerPrice[0].text);

@@ -156,7 +156,7 @@ public class RaceTests
 	[Fact]
 	public void PowerUpsTakeTheItemBarsWithTheirColoursAndTimersAndX2DoublesTheScore()
 	{
-		Race();
+		Race(() => { Play.NoTutorial(); GameData.SaveFullMultiplys(1); });
 		var gui = GUIController.instance;
 		var run = GameAttribute.gameAttribute;
 		var slots = new[] { (gui.itemBar1, gui.itemIcon1, gui.itemBackground1), (gui.itemBar2, gui.itemIcon2, gui.itemBackground2), (gui.itemBar3, gui.itemIcon3, gui.itemBackground3) };
@@ -191,6 +191,13 @@ public class RaceTests
 		shown(new[] { "x2" });
 		Engine.Run(1);
 		shown(new string[0]);
+		Assert.False(gui.x2score.gameObject.activeInHierarchy);
+		// A full multiply shows its X5 for the rest of the run, and ends with it.
+		Play.Send("GUIController", "UseFullMultiply");
+		Assert.True(gui.x2score.gameObject.activeInHierarchy);
+		Assert.Equal("X5", gui.x2score.text);
+		Play.Send("GUIController", "Home");
+		Play.Race();
 		Assert.False(gui.x2score.gameObject.activeInHierarchy);
 		Play.NoErrors();
 	}
@@ -233,6 +240,7 @@ public class RaceTests
 		Assert.True(gui.consumibleIconUsed2.enabled);
 		Assert.Equal(0, GameData.LoadShields());
 		Play.Send("GUIController", "ClosePanelConsumibles");
+		Assert.False(gui.consumibleNumber2.gameObject.activeInHierarchy);
 		Assert.False(GameAttribute.gameAttribute.pause);
 		Assert.True(gui.pauseBtt.isEnabled);
 		Assert.True(player.IsImpulseActive() && player.IsShieldActive());

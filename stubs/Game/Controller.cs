@@ -1,4 +1,4 @@
-// Stand-in for the game's player car controller: keeps the power-up timers the HUD shows, takes the player's moves (each doing its tutorial step), takes hits and runs the save-me countdown on death.
+// Stand-in for the game's player car controller: keeps the power-up timers the HUD shows, takes the player's moves (each doing its tutorial step) and the items it picks up, takes hits and runs the save-me countdown on death.
 using System.Collections;
 using UnityEngine;
 
@@ -67,6 +67,17 @@ public class Controller : MonoBehaviour
 				transform.position += new Vector3(0, 0, GameAttribute.gameAttribute.speed * Time.deltaTime);
 			yield return null;
 		}
+	}
+
+	// The car touched an item on the road: "coin" (two with the double-coins purchase), "bill" or "box" (a magic box).
+	public void PickUp(string item)
+	{
+		if (item == "coin")
+			GameAttribute.gameAttribute.coin += GameController.instace.coinsx2 ? 2 : 1;
+		else if (item == "bill")
+			GameAttribute.gameAttribute.bill++;
+		else if (item == "box")
+			GameController.instace.magicBoxCount++;
 	}
 
 	public IEnumerator Flashing()
