@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The gameplay buttons and callbacks that AppEventHandler forwards.
+// The buttons of the main menu and the race, and the callbacks that AppEventHandler forwards.
 public class GUICallbacks : MonoBehaviour
 {
 	public static GUICallbacks instance;
@@ -71,5 +71,39 @@ public class GUICallbacks : MonoBehaviour
 		GameData.SaveBill(GameData.LoadBill() - saved);
 		GameAttribute.gameAttribute.bill -= cost - saved;
 		OnGPSaveMeVideoComplete();
+	}
+
+	// The save-me panel's video button: the rewarded video, whose close continues the run.
+	public void OnClickGPSaveMeVideo()
+	{
+		AppEventHandler.showAdMobRewardedAd();
+	}
+
+	// The main menu's free gift button: while a box is available, the rewarded video, whose close opens it.
+	public void OnClickFreeBox()
+	{
+		if (ShopCharacter.instance.IsFreeBoxAvailable())
+		{
+			AppEventHandler.showAdMobRewardedAd();
+		}
+	}
+
+	// The social reward buttons: each hides for good; the coins come when the player is back in the app.
+	public void OnClickFacebook()
+	{
+		GUIController.instance.socialNetworkReward = true;
+		GUIController.instance.DisableFacebookButton();
+	}
+
+	public void OnClickTwitter()
+	{
+		GUIController.instance.socialNetworkReward = true;
+		GUIController.instance.DisableTwitterButton();
+	}
+
+	public void OnClickGooglePlus()
+	{
+		GUIController.instance.socialNetworkReward = true;
+		GUIController.instance.DisableGooglePlusButton();
 	}
 }

@@ -135,7 +135,6 @@ public class Missions : MonoBehaviour
 			return;
 		int first = GetFirstMissionInGroup();
 		int last = first + GetNumMissionsInGroup();
-		bool groupDone = true;
 		for (int i = first; i < last; i++)
 		{
 			if (missions[i].type == type && !GameData.LoadMissionDone(i))
@@ -147,14 +146,35 @@ public class Missions : MonoBehaviour
 					GUIController.instance.ShowRewardHud(false, true, false);
 				}
 			}
-			groupDone &= GameData.LoadMissionDone(i);
 		}
-		if (groupDone)
+		if (IsGroupDone())
 		{
 			// The info panel keeps the finished group, all marked, until the race ends and it changes group.
 			GUIController.instance.UpdateInfoMissions(false);
 			missionGroup++;
 			Save();
 		}
+	}
+
+	bool IsGroupDone()
+	{
+		int first = GetFirstMissionInGroup();
+		for (int i = first; i < first + GetNumMissionsInGroup(); i++)
+		{
+			if (!GameData.LoadMissionDone(i))
+				return false;
+		}
+		return true;
+	}
+
+	// A bought mission is done at once; true when that finishes the group, which then moves on to the next.
+	public bool CompleteMission(int mission)
+	{
+		GameData.SaveMissionDone(mission, true);
+		if (!IsGroupDone())
+			return false;
+		missionGroup++;
+		Save();
+		return true;
 	}
 }

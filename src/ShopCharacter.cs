@@ -235,12 +235,21 @@ public class ShopCharacter : MonoBehaviour
 		{
 			SelectCar(car);
 		}
-		if (refresh && GUIController.instance.IsPanelPlayer())
+		if (refresh)
+		{
+			RefreshCarPrices();
+		}
+		GameData.SaveToDisk();
+	}
+
+	// The garage shows the new prices.
+	void RefreshCarPrices()
+	{
+		if (GUIController.instance.IsPanelPlayer())
 		{
 			GUIController.instance.GetCarPrices();
 			GUIController.instance.ShowCarPrices();
 		}
-		GameData.SaveToDisk();
 	}
 
 	public void RefundCar(int car)
@@ -266,6 +275,7 @@ public class ShopCharacter : MonoBehaviour
 			RefreshUnlocks();
 		}
 		SelectCar(car);
+		RefreshCarPrices();
 		GameData.SaveToDisk();
 	}
 
@@ -281,7 +291,85 @@ public class ShopCharacter : MonoBehaviour
 			RefreshUnlocks();
 		}
 		SelectSkin(skin);
+		if (GUIController.instance.IsPanelPlayer())
+		{
+			GUIController.instance.GetSkinPrices();
+			GUIController.instance.ShowSkinPrices();
+		}
 		GameData.SaveToDisk();
+	}
+
+	// The next level of the selected car's upgrade ("Nitro", "Magnet" or "MultScore"), at that level's
+	// price; refused at the last level and without enough money.
+	public void BuyUpgrade(string powerUp)
+	{
+		int car = GetSelectedCar();
+		PriceData[] levels;
+		int level;
+		switch (powerUp)
+		{
+			case "Nitro":
+				levels = nitroLevels;
+				level = GameData.LoadNitroLevel(car);
+				break;
+			case "Magnet":
+				levels = magnetLevels;
+				level = GameData.LoadMagnetLevel(car);
+				break;
+			case "MultScore":
+				levels = multScoreLevels;
+				level = GameData.LoadMultScoreLevel(car);
+				break;
+			default:
+				return;
+		}
+		if (level >= levels.Length || !Pay(levels[level].price, levels[level].priceType))
+		{
+			return;
+		}
+		if (powerUp == "Nitro")
+		{
+			GameData.SaveNitroLevel(car, level + 1);
+		}
+		else if (powerUp == "Magnet")
+		{
+			GameData.SaveMagnetLevel(car, level + 1);
+		}
+		else
+		{
+			GameData.SaveMultScoreLevel(car, level + 1);
+		}
+		GameData.SaveToDisk();
+		GUIController.instance.UpdateUpgradeBars(powerUp);
+		GUIController.instance.SetUpgradeItemsCost();
+	}
+
+	// The mission panel's buy button of row i: the group's mission not yet done, paid in coins, is done.
+	public void BuyMission(int i)
+	{
+		int mission = Missions.instance.GetFirstMissionInGroup() + i;
+		if (Missions.instance.AllMissionsDone() || GameData.LoadMissionDone(mission) || !Pay(missionPrice[mission], PriceType.Coins))
+		{
+			return;
+		}
+		if (Missions.instance.CompleteMission(mission))
+		{
+			GUIController.instance.StartCoroutine(GUIController.instance.ChangeMissionGroup());
+		}
+		else
+		{
+			GUIController.instance.UpdateMissions();
+		}
+		GameData.SaveToDisk();
+	}
+
+	// The shop's box: paid, then opened on the reward panel.
+	public void BuyBox()
+	{
+		if (Pay(box.price, box.priceType))
+		{
+			GUIController.instance.OpenPanelReward(GUIController.RewardType.Box);
+		}
 	}
 
 	// Takes the price in its currency; refused (false) without enough, and always for store prices.

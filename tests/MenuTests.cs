@@ -52,16 +52,17 @@ public class MenuTests : Clocks
 			Scene.Build(new Scene.Options { save = save }, () => GameData.SaveHighScore(4321));
 			Engine.Run(3);
 			var gui = GUIController.instance;
-			Play.Send("GUIController", "DisableTwitterButton");
-			Play.Send("GUIController", "DisableGooglePlusButton");
-			Assert.False(gui.twitterButton.activeInHierarchy);
-			Assert.False(gui.googlePlusButton.activeInHierarchy);
 			Play.Send("AppEventHandler", "OnApplicationPause", false);
 			Assert.Equal(0, GameData.LoadCoin());
-			gui.socialNetworkReward = true;
+			Play.Send("GUICallbacks", "OnClickTwitter");
+			Assert.False(gui.twitterButton.activeInHierarchy);
 			Play.Send("AppEventHandler", "OnApplicationPause", false);
 			Play.Send("AppEventHandler", "OnApplicationPause", false);
 			Assert.Equal(250, GameData.LoadCoin());
+			Play.Send("GUICallbacks", "OnClickGooglePlus");
+			Play.Send("AppEventHandler", "OnApplicationPause", false);
+			Assert.False(gui.googlePlusButton.activeInHierarchy);
+			Assert.Equal(500, GameData.LoadCoin());
 			Play.NoErrors();
 			Scene.Quit();
 			// A new run with the same save file: what the start command prints.
@@ -74,7 +75,7 @@ public class MenuTests : Clocks
 			Assert.Contains("facebookRw: 250", menu);
 			Assert.DoesNotContain("twitterRw", menu);
 			Assert.DoesNotContain("googlePlusRw", menu);
-			Assert.Contains("totalCoins0: 250", menu);
+			Assert.Contains("totalCoins0: 500", menu);
 			Play.NoErrors();
 		}
 		finally
@@ -93,7 +94,7 @@ public class MenuTests : Clocks
 		var gui = GUIController.instance;
 		var button = gui.freeBoxButton.GetComponent<UIButton>();
 		Play.Send("GUIController", "OpenPanelOptions");
-		AppEventHandler.showAdMobRewardedAd();
+		Play.Send("GUICallbacks", "OnClickFreeBox");
 		Assert.Equal(0, GameData.LoadFreeBoxCount());
 		Engine.Run(0.2f);
 		Play.Send("GUIController", "OpenPanelIni");
@@ -102,7 +103,7 @@ public class MenuTests : Clocks
 			clock = start.AddHours(4 * i);
 			Play.Send("AppEventHandler", "OnApplicationPause", false);
 			Assert.True(button.enabled);
-			AppEventHandler.showAdMobRewardedAd();
+			Play.Send("GUICallbacks", "OnClickFreeBox");
 			Assert.False(button.enabled);
 			Assert.True(gui.panelReward.activeInHierarchy);
 			Play.Send("GUIController", "ClosePanelRewardBox");
@@ -110,6 +111,8 @@ public class MenuTests : Clocks
 		clock = start.AddHours(23);
 		Play.Send("AppEventHandler", "OnApplicationPause", false);
 		Assert.False(button.enabled);
+		Play.Send("GUICallbacks", "OnClickFreeBox");
+		Assert.False(gui.panelReward.activeInHierarchy);
 		clock = start.AddHours(24);
 		Play.Send("AppEventHandler", "OnApplicationPause", false);
 		Assert.True(button.enabled);

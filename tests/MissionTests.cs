@@ -24,6 +24,7 @@ public class MissionTests : Clocks
 			GameData.SaveMissionGroup(1);
 			GameData.SaveMissionDone(3, true);
 			GameData.SaveMissionDone(5, true);
+			GameData.SaveCoin(500);
 		});
 		var gui = GUIController.instance;
 		Play.Send("GUIController", "OpenPanelMission");
@@ -37,6 +38,17 @@ public class MissionTests : Clocks
 		Assert.Equal("1000", gui.buyMissionPrices[1].text);
 		Assert.Equal(2 / 3f, gui.progressBarMissionsMM.value, 3);
 		Assert.Equal("X3", gui.rewardMissionsMM.text);
+		// Buying the mission left: refused with 500 coins; with 1200, paid, and the last group is done.
+		Play.Send("ShopCharacter", "BuyMission", 1);
+		Assert.False(GameData.LoadMissionDone(4));
+		GameData.SaveCoin(1200);
+		Play.Send("ShopCharacter", "BuyMission", 1);
+		Engine.Run(1);
+		Assert.Equal("200", gui.totalCoins[0].text);
+		Assert.All(gui.completeMissionsMM, s => Assert.True(s.gameObject.activeSelf));
+		Assert.All(gui.buyMissionPrices, p => Assert.False(p.gameObject.activeInHierarchy));
+		Assert.Equal("X3", gui.rewardMissionsMM.text);
+		Assert.True(Missions.instance.AllMissionsDone());
 		Play.NoErrors();
 	}
 
@@ -104,10 +116,9 @@ public class MissionTests : Clocks
 			GameData.SaveMissionDone(2, true);
 		});
 		var gui = GUIController.instance;
-		Play.Send("GUIController", "Play");
-		Engine.Run(5);
+		Play.Race();
 		Play.Send("Player1", "OnTriggerEnter");
-		Play.Send("GUICallbacks", "OnGPSaveMeVideoComplete");
+		Play.Send("GUICallbacks", "OnClickGPSaveMeVideo");
 		Assert.Equal(new[] { "Mission_Run_1000", "Mission_SaveMe_1", "Mission_Police_5" }, Texts(gui.infoMissionLabels));
 		Assert.Equal(new[] { true, true, true }, Shown(gui.completeInfoMissions));
 		Assert.Equal("X2", gui.rewardInfoMissions.text);

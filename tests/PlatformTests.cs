@@ -189,8 +189,7 @@ public class PlatformTests
 		Play.Race();
 		Crash();
 		// The rewarded video on the save-me panel continues the run.
-		Assert.True(AppEventHandler.showAdMobRewardedAd());
-		Engine.Step();
+		Play.Send("GUICallbacks", "OnClickGPSaveMeVideo");
 		Assert.False(Gui.IsPanelSaveMe());
 		Assert.True(GameController.instace.PlayerIsRunning());
 		Play.RunUntil(() => !GameController.instace.GetPlayerController().flashing);

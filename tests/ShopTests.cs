@@ -42,9 +42,11 @@ public class ShopTests : Clocks
 		Play.Send("ShopCharacter", "BuyCar", 1);
 		Assert.Equal(1, shop.GetSelectedCar());
 		Assert.Equal("5", gui.totalBills[0].text);
-		Play.Send("GUIController", "OpenPanelCar");
 		Seen(gui.carPrices[1], Selected);
 		Seen(gui.carPrices[0], Owned);
+		Play.Send("ShopCharacter", "BuyCar", 4);	// 40 bills with 5: refused
+		Seen(gui.carPrices[4], "40");
+		Assert.Equal(1, shop.GetSelectedCar());
 
 		// A locked car left focused is not kept: the main menu goes back to car 0.
 		Focus("gridCar", 4);
@@ -58,7 +60,7 @@ public class ShopTests : Clocks
 	[Fact]
 	public void GarageShowsTheSkinsAndZoomsPerCar()
 	{
-		Play.Start(prefs: () => { GameData.SaveUnlockCar(1, true); GameData.SaveSelectPlayer(1); GameData.SaveUnlockSkin(2, true); GameData.SaveSelectSkin(2); });
+		Play.Start(prefs: () => { GameData.SaveUnlockCar(1, true); GameData.SaveSelectPlayer(1); GameData.SaveUnlockSkin(2, true); GameData.SaveSelectSkin(2); GameData.SaveCoin(2500); });
 		Play.Send("GUIController", "OpenPanelPlayer");
 		var camera = gui.cameraShop.transform;
 		var start = camera.position;
@@ -76,6 +78,12 @@ public class ShopTests : Clocks
 
 		Focus("gridSkin", 4);
 		Assert.Equal(4, GameData.LoadSelectSkin());
+		Play.Send("ShopCharacter", "BuySkin", 4);
+		Seen(gui.skinPrices[4], Selected);
+		Seen(gui.skinPrices[2], Owned);
+		Assert.Equal("500", gui.totalCoins[0].text);
+		Play.Send("ShopCharacter", "BuySkin", 1);	// 500 bills with none: refused
+		Seen(gui.skinPrices[1], "500");
 		Play.Send("GUIController", "OpenPanelCar");
 		Focus("gridCar", 0);
 		Assert.Equal(start, camera.position);
@@ -96,6 +104,7 @@ public class ShopTests : Clocks
 			GameData.SaveMagnetLevel(1, Scene.Levels);
 			GameData.SaveMultScoreLevel(1, 4);
 			GameData.SaveNitroLevel(0, 4);
+			GameData.SaveCoin(1000);
 		});
 		Play.Send("GUIController", "OpenPanelPlayer");
 		Play.Send("GUIController", "OpenPanelUpgrades");
@@ -110,6 +119,14 @@ public class ShopTests : Clocks
 		Seen(gui.magnetPrice, "---");
 		Assert.False(gui.magnetButton.isEnabled);
 		Assert.False(gui.magnetCoinPrice.gameObject.activeInHierarchy || gui.magnetBillPrice.gameObject.activeInHierarchy);
+		// The next nitro level: 750 paid, one more bar; the one after costs 1000 with 250 left: refused.
+		Play.Send("ShopCharacter", "BuyUpgrade", "Nitro");
+		Play.Send("ShopCharacter", "BuyUpgrade", "Nitro");
+		Assert.Equal(3, gui.nitroBars.Count(b => b.activeInHierarchy));
+		Seen(gui.nitroPrice, "1000");
+		Assert.Equal("250", gui.totalCoins[0].text);
+		Play.Send("ShopCharacter", "BuyUpgrade", "Magnet");
+		Assert.Equal(Scene.Levels, GameData.LoadMagnetLevel(1));
 
 		Play.Send("GUIController", "OpenPanelCar");
 		Focus("gridCar", 0);
@@ -166,6 +183,8 @@ public class ShopTests : Clocks
 		Assert.True(gui.panelBuyBox.activeInHierarchy && !gui.panelBuyConsum.activeInHierarchy);
 		Seen(gui.boxPrice, "1000");
 		Assert.True(gui.boxCoinPrice.gameObject.activeInHierarchy && gui.box3D.activeInHierarchy);
+		Play.Send("ShopCharacter", "BuyBox");	// 1000 with 200: refused
+		Assert.False(gui.IsPanelReward());
 		Play.Send("GUIController", "OpenPanelBuyBoxInfo");
 		Assert.True(gui.panelBuyBoxInfo.activeInHierarchy);
 		Assert.False(gui.box3D.activeInHierarchy || CameraFollow.instace.GetComponent<Camera>().enabled);
@@ -174,6 +193,11 @@ public class ShopTests : Clocks
 		Assert.False(gui.panelBuyBoxInfo.activeInHierarchy);
 		Assert.True(gui.box3D.activeInHierarchy && CameraFollow.instace.GetComponent<Camera>().enabled);
 		Assert.True(gui.box.GetComponent<Animation>().IsPlaying("Idle"));
+		GameData.SaveCoin(1200);
+		Play.Send("ShopCharacter", "BuyBox");
+		Assert.True(gui.IsPanelReward());
+		Assert.False(gui.box3D.activeInHierarchy);
+		Assert.Equal("200", gui.totalCoins[0].text);
 		Play.NoErrors();
 	}
 }
