@@ -306,19 +306,23 @@ public class ShopCharacter : MonoBehaviour
 		int car = GetSelectedCar();
 		PriceData[] levels;
 		int level;
+		Action<int, int> saveLevel;
 		switch (powerUp)
 		{
 			case "Nitro":
 				levels = nitroLevels;
 				level = GameData.LoadNitroLevel(car);
+				saveLevel = GameData.SaveNitroLevel;
 				break;
 			case "Magnet":
 				levels = magnetLevels;
 				level = GameData.LoadMagnetLevel(car);
+				saveLevel = GameData.SaveMagnetLevel;
 				break;
 			case "MultScore":
 				levels = multScoreLevels;
 				level = GameData.LoadMultScoreLevel(car);
+				saveLevel = GameData.SaveMultScoreLevel;
 				break;
 			default:
 				return;
@@ -327,18 +331,7 @@ public class ShopCharacter : MonoBehaviour
 		{
 			return;
 		}
-		if (powerUp == "Nitro")
-		{
-			GameData.SaveNitroLevel(car, level + 1);
-		}
-		else if (powerUp == "Magnet")
-		{
-			GameData.SaveMagnetLevel(car, level + 1);
-		}
-		else
-		{
-			GameData.SaveMultScoreLevel(car, level + 1);
-		}
+		saveLevel(car, level + 1);
 		GameData.SaveToDisk();
 		GUIController.instance.UpdateUpgradeBars(powerUp);
 		GUIController.instance.SetUpgradeItemsCost();

@@ -151,8 +151,7 @@ public class MissionTests : Clocks
 	{
 		Play.Start(prefs: Play.NoTutorial);
 		var gui = GUIController.instance;
-		Play.Send("GUIController", "Play");
-		Engine.Run(5);
+		Play.Race();
 		DailyMission.instance.CollectSymbol(2);
 		Assert.True(gui.dailyMissionHub.gameObject.activeInHierarchy);
 		Assert.Equal(DailyMission.instance.GetSymbol3(), gui.dailyMissionHubText3.text);

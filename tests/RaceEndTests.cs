@@ -146,8 +146,7 @@ public class RaceEndTests
 		AlleTro.Bridge.TestRaiseBillingConnected(true);
 		AlleTro.Bridge.TestRaiseProductsRetrieved(true);
 		AlleTro.Bridge.TestSetPrice(AppEventHandler.PackIniId, "1,99 EUR");
-		Play.Send("GUIController", "Play");
-		Engine.Run(5);
+		Play.Race();
 		EndRun(); // shorter: no record
 		Assert.True(Gui.IsPanelScore());
 		Assert.NotEqual(Gui.newHighScoreColor, (Color32)Gui.highScore.color);
