@@ -275,6 +275,7 @@ public class AppEventHandler : MonoBehaviour
 	}
 
 	private static RewardBasedVideoAd adMobRewardedAd;
+	private static bool adMobRewarded;
 
 	private static void HandleOnAdLoadedRewarded(object sender, EventArgs args)
 	{
@@ -299,8 +300,13 @@ public class AppEventHandler : MonoBehaviour
 		adMobRewardedAd.OnAdLoaded -= HandleOnAdLoadedRewarded;
 		adMobRewardedAd.OnAdOpening -= HandleOnAdOpenedRewarded;
 		adMobRewardedAd.OnAdClosed -= HandleOnAdClosedRewarded;
+		adMobRewardedAd.OnAdRewarded -= HandleOnAdRewarded;
 		requestAdMobRewardMediation();
 		canShowAd = true;
+		// A video closed before its reward event gives nothing.
+		if (!adMobRewarded)
+			return;
+		adMobRewarded = false;
 		bool isPanelIni = GUIController.instance.IsPanelIni();
 		Debug.Log ("Anuncio: " + isPanelIni);
 		if (isPanelIni) 
@@ -317,6 +323,7 @@ public class AppEventHandler : MonoBehaviour
 	private static void HandleOnAdRewarded(object sender, Reward e)
 	{
 		Debug.Log ("Anuncio: HandleOnAdRewarded rewarded recibido");
+		adMobRewarded = true;
 	}
 
 	private static void requestAdMobRewardMediation()

@@ -13,7 +13,7 @@ public class Dialog : MonoBehaviour
     private static Dialog instance = null;
 
     public static Dialog GetInstance() {
-        if (instance == null)
+        if ((object)instance == null)
             instance = new Dialog();
         return instance;
     }
@@ -42,15 +42,15 @@ public class Dialog : MonoBehaviour
 
     public void OnDialogDone()
     {
-        // Calls the shared instance's handler rather than this object's, and runs it before the
-        // panel closes.
-        instance.OnComplete(true);
+        // Calls the shared instance's handler rather than this object's, after the panel closes,
+        // so a handler may open a follow-up dialog.
         GUIController.instance.ClosePanelDialog();
+        instance.OnComplete(true);
     }
 
     public void OnDialogCancel()
     {
-        instance.OnComplete(false);
         GUIController.instance.ClosePanelDialog();
+        instance.OnComplete(false);
     }
 }

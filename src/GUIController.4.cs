@@ -74,10 +74,10 @@ public partial class GUIController : MonoBehaviour {
 	public IEnumerator EnableDMRewards(){
 		rewardDM1.SetActive(false);
 		rewardDM2.SetActive(false);
-		float t = Time.time;
-		// The wait runs half a second of Time.time, which is scaled game time. While timeScale is
-		// 0 it yields on fixed updates instead of frames.
-		while(Time.time - t < 0.5f){
+		float t = Time.unscaledTime;
+		// The wait runs half a second of unscaled time, so it also ends while timeScale is 0, when
+		// it yields on fixed updates instead of frames.
+		while(Time.unscaledTime - t < 0.5f){
 			if(Time.timeScale == 0f){
 				yield return new WaitForFixedUpdate();
 			}else{
@@ -94,8 +94,8 @@ public partial class GUIController : MonoBehaviour {
 	public IEnumerator EnableCollectAmounts(){
 		for (int i = 0; i < amountRewardCL.Length; i++)
 			amountRewardCL [i].enabled = false;
-		float t = Time.time;
-		while(Time.time - t < 0.5f){
+		float t = Time.unscaledTime;
+		while(Time.unscaledTime - t < 0.5f){
 			if(Time.timeScale == 0f){
 				yield return new WaitForFixedUpdate();
 			}else{
@@ -460,8 +460,9 @@ public partial class GUIController : MonoBehaviour {
 	public void UpdateDailyMissionGUI(){
 		// The countdown is written only while its label is visible. The daily panel also keeps
 		// both 3D rewards placed over their 2D backs.
-		if (IsPanelMissionDaily () && timeDM.gameObject.activeInHierarchy) {
-			timeDM.text = DailyMission.instance.GetTimeLeftStr ();
+		if (IsPanelMissionDaily ()) {
+			if (timeDM.gameObject.activeInHierarchy)
+				timeDM.text = DailyMission.instance.GetTimeLeftStr ();
 			Set3D (rewardDM1_Back.worldCenter, rewardDM1);
 			Set3D (rewardDM2_Back.worldCenter, rewardDM2);
 		} else {

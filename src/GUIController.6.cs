@@ -48,9 +48,9 @@ public partial class GUIController : MonoBehaviour
 		HideAll();
 		GameController.instace.EndPlaying();
 		// Any running Play coroutine is stopped before a fresh one starts, so a retry never leaves
-		// two Play loops running at once.
-		GameController.instace.StopCoroutine(GameController.instace.Play());
-		GameController.instace.StartCoroutine(GameController.instace.Play());
+		// two Play loops running at once. Only a coroutine started by name can be stopped by name.
+		GameController.instace.StopCoroutine("Play");
+		GameController.instace.StartCoroutine("Play");
 	}
 
 	public void StartPlaying()

@@ -397,13 +397,14 @@ public partial class GUIController : MonoBehaviour {
 	public void OpenPanelConsumibles () {
 		DisablePauseBtt ();
 		HideConsumiblesBtt ();
+		// The done marks are cleared before the update shows those in use.
+		for (int i = 0; i < useConsumDones.Length; i++)
+			useConsumDones [i].gameObject.SetActive (false);
 		UpdatePanelConsumibles ();
 		panelConsumibles.SetActive (true);
 		// This assumes useConsumBacks is at least as long as useConsum3D.
 		for (int i = 0; i < useConsum3D.Length; i++)
 			Set3D (useConsumBacks [i].worldCenter, useConsum3D [i]);
-		for (int i = 0; i < useConsumDones.Length; i++)
-			useConsumDones [i].gameObject.SetActive (false);
 		// The game is paused last, after the panel and its 3D icons are set up.
 		GameAttribute.gameAttribute.Pause ();
 	}

@@ -131,7 +131,7 @@ public partial class GUIController : MonoBehaviour {
     /// Waits half a second before filling in the daily mission reward, so the pause reward appears
     /// after the pause-screen scale tweens have started. While timeScale is 0 it yields
     /// WaitForFixedUpdate instead of a plain frame, and the elapsed time is measured with
-    /// Time.time.
+    /// Time.unscaledTime, which goes on while timeScale is 0.
     /// </summary>
     public IEnumerator EnableDM2Rewards()
     {
@@ -139,8 +139,8 @@ public partial class GUIController : MonoBehaviour {
 		reward23D.SetActive(false);
 		amountDMpause.text = string.Empty;
 		
-		float t = Time.time;
-		while(Time.time-t < 0.5f)
+		float t = Time.unscaledTime;
+		while(Time.unscaledTime-t < 0.5f)
 		{
 			if(Time.timeScale == 0)
 			{

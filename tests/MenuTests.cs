@@ -98,6 +98,11 @@ public class MenuTests : Clocks
 		Assert.Equal(0, GameData.LoadFreeBoxCount());
 		Engine.Run(0.2f);
 		Play.Send("GUIController", "OpenPanelIni");
+		// A video closed before its end opens no box.
+		GoogleMobileAds.Api.RewardBasedVideoAd.Instance.testClosedEarly = true;
+		Play.Send("GUICallbacks", "OnClickFreeBox");
+		Assert.False(gui.panelReward.activeInHierarchy);
+		GoogleMobileAds.Api.RewardBasedVideoAd.Instance.testClosedEarly = false;
 		for (int i = 0; i < 3; i++)
 		{
 			clock = start.AddHours(4 * i);
@@ -185,6 +190,11 @@ public class MenuTests : Clocks
 		Assert.Equal(new[] { false, true }, answers);
 		Assert.False(gui.IsPanelDialog());
 		Assert.False(gui.IsBlurEnabled());
+		// A handler may open a follow-up dialog.
+		Dialog.Create("Buy", "Sure?", "Yes", "No").OnComplete += a => Dialog.Create("Thanks", "Bought");
+		Play.Send("Dialog", "OnDialogDone");
+		Assert.True(gui.IsPanelDialog());
+		Assert.Equal("Thanks", gui.dialogTitle.text);
 		Play.NoErrors();
 	}
 

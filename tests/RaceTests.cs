@@ -25,6 +25,9 @@ public class RaceTests
 		var player = GameObject.Find("Player1").transform;
 		var enemy = ShopCharacter.instance.enemyFollow;
 		Play.Send("GUIController", "Play");
+		// A second tap during the intro starts it again, with one intro running.
+		Engine.Run(0.5f);
+		Play.Send("GUIController", "Play");
 		var gaps = new List<float>();
 		Play.RunUntil(() =>
 		{
@@ -32,9 +35,10 @@ public class RaceTests
 				gaps.Add(player.position.z - enemy.transform.position.z);
 			return run.isPlaying;
 		}, 5);
-		// The intro: only the selected car, the chasing enemy brought close, no HUD until it ends.
+		// The intro: only the selected car, the chasing enemy brought close one step a frame, no HUD until it ends.
 		Assert.Equal(new[] { "Player1" }, ShopCharacter.instance.players.Select(p => p.player).Where(p => p.activeSelf).Select(p => p.name));
 		Assert.Equal(20, gaps.First(), 1);
+		Assert.All(gaps.Zip(gaps.Skip(1), (a, b) => a - b), step => Assert.True(step < 0.017f * run.starterSpeed + 0.01f));
 		Assert.InRange(gaps.Last(), 4, 9);
 		Assert.True(gui.panelPlay.activeInHierarchy);
 		Assert.True(gui.pauseBtt.isEnabled);

@@ -93,6 +93,9 @@ namespace GoogleMobileAds.Api
 
 		bool loaded;
 
+		// Test only: the player closes each video before its end, so no reward is raised.
+		public bool testClosedEarly;
+
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			loaded = true;
@@ -110,7 +113,8 @@ namespace GoogleMobileAds.Api
 			loaded = false;
 			Debug.Log("Ads: rewarded video shown");
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			OnAdRewarded?.Invoke(this, new Reward());
+			if (!testClosedEarly)
+				OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

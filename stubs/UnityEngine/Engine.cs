@@ -41,7 +41,7 @@ namespace UnityEngine
 			began = quitRequested = false;
 			frame = 0;
 			frameTime = 1f / 60f;
-			Time.now = Time.loaded = 0;
+			Time.now = Time.loaded = Time.unscaled = 0;
 			Time.delta = frameTime;
 			Time.scale = 1;
 			screenWidth = 1024;
@@ -100,6 +100,7 @@ namespace UnityEngine
 			frame++;
 			Time.delta = frameTime * Time.scale;
 			Time.now += Time.delta;
+			Time.unscaled += frameTime;
 			keysNow.Clear();
 			mouseNow.Clear();
 		}
@@ -374,11 +375,12 @@ namespace UnityEngine
 
 	public sealed class Time
 	{
-		internal static double now, loaded;
+		internal static double now, loaded, unscaled;
 		internal static float delta = 1f / 60f, scale = 1;
 
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get { return delta; } }
+		public static float unscaledTime { get { return (float)unscaled; } }
 		public static float timeSinceLevelLoad { get { return (float)(now - loaded); } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 	}
